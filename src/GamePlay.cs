@@ -509,10 +509,9 @@ public class GamePlay : MonoBehaviour
 		
 	}
 
-	private IEnumerator Load ()
+	private void Load ()
 	{
 		Handheld.SetActivityIndicatorStyle (AndroidActivityIndicatorStyle.Large);
 		Handheld.StartActivityIndicator ();
-		yield return new WaitForSeconds (0);
 	}
 }
