@@ -99,10 +99,11 @@ public static class Program
 			}
 			return words [1] + "=" + words [2];
 		case "scene":
-			if (Array.IndexOf (Application.scenes, words [1]) < 0) {
+			number = Array.IndexOf (Application.scenes, words [1]);
+			if (number < 0) {
 				return "no scene " + words [1];
 			}
-			Engine.Load (Array.IndexOf (Application.scenes, words [1]));
+			Engine.Load (number);
 			return Show ();
 		}
 		return "unknown command " + words [0];
