@@ -141,13 +141,13 @@ public class GamePlay : MonoBehaviour
 					// before leaving. A scene loaded after a pause would otherwise start frozen.
 					Time.timeScale = 1;
 					isPause = false;
-					Load ();
+					StartCoroutine (Load ());
 					Application.LoadLevel (0);
 					Time.timeScale = 1;	
 				}
 				if (GUI.Button (new Rect (Screen.width * (moveSetting + 0.12f), Screen.height * 0.375f, Screen.width * 0.25f, Screen.height * 0.1f), string.Empty, guiSkin.customStyles [5])) {
 					Time.timeScale = 1;
-					Load ();
+					StartCoroutine (Load ());
 					Application.LoadLevel (Application.loadedLevel);
 
 					// These lines still run after LoadLevel in this call. They re-enable the
@@ -190,18 +190,18 @@ public class GamePlay : MonoBehaviour
 					// 4 after Level7.
 					PlayerPrefs.SetInt ("LevelStatus", 3);
 					PlayerPrefs.Save ();
-					Load ();
+					StartCoroutine (Load ());
 					Application.LoadLevel (4);
 				}
 				if (GUI.Button (new Rect (SW * (moveSetting + 0.11f), SH * 0.5f, SW * 0.25f, SH * 0.1f), string.Empty, guiSkin2.customStyles [1])) {
 					Time.timeScale = 1;
-					Load ();
+					StartCoroutine (Load ());
 					Application.LoadLevel (0);
 				}
 				if (GUI.Button (new Rect (Screen.width * (moveSetting + 0.07f), Screen.height * 0.65f, Screen.width * 0.25f, Screen.height * 0.1f), string.Empty, guiSkin2.customStyles [2])) {
 					print ("m pressing Restart");
 					Time.timeScale = 1;
-					Load ();
+					StartCoroutine (Load ());
 					Application.LoadLevel(Application.loadedLevel);
 	
 					fpsController.enabled = true;
@@ -233,7 +233,7 @@ public class GamePlay : MonoBehaviour
 							Time.timeScale = 1;
 							PlayerPrefs.SetInt ("LevelStatus", 1);
 							PlayerPrefs.Save ();
-							Load ();
+							StartCoroutine (Load ());
 							Application.LoadLevel (2);
 
 							Time.timeScale = 1;
@@ -250,7 +250,7 @@ public class GamePlay : MonoBehaviour
 
 							PlayerPrefs.SetInt ("LevelStatus", 2);
 							PlayerPrefs.Save ();
-							Load ();
+							StartCoroutine (Load ());
 							Application.LoadLevel (3);
 
 							Time.timeScale = 1;
@@ -264,13 +264,13 @@ public class GamePlay : MonoBehaviour
 						}
 					}
 					if (GUI.Button (new Rect (SW * (moveSetting + 0.11f), SH * 0.5f, SW * 0.25f, SH * 0.1f), string.Empty, guiSkin2.customStyles [1])) {
-						Load ();
+						StartCoroutine (Load ());
 						Application.LoadLevel (0);
 					}
 					if (GUI.Button (new Rect (Screen.width * (moveSetting + 0.07f), Screen.height * 0.65f, Screen.width * 0.25f, Screen.height * 0.1f), string.Empty, guiSkin2.customStyles [2])) {
 						print ("m pressing Restart");
 						Time.timeScale = 1;
-						Load ();
+						StartCoroutine (Load ());
 						Application.LoadLevel (Application.loadedLevel);
 
 						fpsController.enabled = true;
@@ -378,7 +378,7 @@ public class GamePlay : MonoBehaviour
 			
 			if (GUI.Button (new Rect (Screen.width * (moveSetting + 0.12f), Screen.height * 0.375f, Screen.width * 0.25f, Screen.height * 0.1f), string.Empty, guiSkin.customStyles [5])) {
 				Time.timeScale = 1;
-				Load ();
+				StartCoroutine (Load ());
 				isPause = false;
 				print ("Restart");
 				Application.LoadLevel (Application.loadedLevel);
@@ -393,7 +393,7 @@ public class GamePlay : MonoBehaviour
 			}
 			if (GUI.Button (new Rect (Screen.width * (moveSetting + 0.09f), Screen.height * 0.6f, Screen.width * 0.25f, Screen.height * 0.1f), string.Empty, guiSkin.customStyles [6])) {
 				Time.timeScale = 1;
-				Load ();
+				StartCoroutine (Load ());
 				Application.LoadLevel (0);
 				Time.timeScale = 1;
 				fpsController.enabled = true;
@@ -468,7 +468,7 @@ public class GamePlay : MonoBehaviour
 			if (GUI.Button (new Rect (SW * (moveSetting + 0.11f), SH * 0.5f, SW * 0.25f, SH * 0.1f), string.Empty, guiSkin.customStyles [5])) {
 				AudioListener.volume = 1;
 				Time.timeScale = 1;
-				Load ();
+				StartCoroutine (Load ());
 				isPause = false;
 				print ("Restart");
 				Application.LoadLevel (Application.loadedLevel);
@@ -481,7 +481,7 @@ public class GamePlay : MonoBehaviour
 			if (GUI.Button (new Rect (Screen.width * (moveSetting + 0.07f), Screen.height * 0.65f, Screen.width * 0.25f, Screen.height * 0.1f), string.Empty, guiSkin.customStyles [6])) {
 				Time.timeScale = 1;
 				
-				Load ();
+				StartCoroutine (Load ());
 				isHideCrossOver = false;
 				Application.LoadLevel (0);
 			}
@@ -509,9 +509,10 @@ public class GamePlay : MonoBehaviour
 		
 	}
 
-	private void Load ()
+	private IEnumerator Load ()
 	{
 		Handheld.SetActivityIndicatorStyle (AndroidActivityIndicatorStyle.Large);
 		Handheld.StartActivityIndicator ();
+		yield return new WaitForSeconds (0);
 	}
 }

@@ -1,6 +1,7 @@
 // A stand-in for the Unity engine, not the engine itself: only the members that GamePlay calls, and
 // the frame loop (Engine) that the engine runs. Nothing is rendered: draws and buttons are recorded.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -18,9 +19,24 @@ namespace UnityEngine
 			Engine.invokes.Add ((this, methodName, Engine.time + time));
 		}
 
+		public void StartCoroutine (IEnumerator routine)
+		{
+			Engine.Resume (routine);
+		}
+
 		public static void print (object message)
 		{
 			Debug.Log (message);
+		}
+	}
+
+	public class WaitForSeconds
+	{
+		public float seconds;
+
+		public WaitForSeconds (float seconds)
+		{
+			this.seconds = seconds;
 		}
 	}
 
@@ -206,6 +222,7 @@ namespace UnityEngine
 		public static List<MonoBehaviour> scene = new List<MonoBehaviour> ();
 		public static float time;
 		internal static List<(MonoBehaviour component, string method, float at)> invokes = new List<(MonoBehaviour, string, float)> ();
+		static List<(IEnumerator routine, float at)> coroutines = new List<(IEnumerator, float)> ();
 
 		public static void Add (MonoBehaviour component)
 		{
@@ -217,6 +234,7 @@ namespace UnityEngine
 		{
 			scene.Clear ();
 			invokes.Clear ();
+			coroutines.Clear ();
 			GUI.textures.Clear ();
 			GUI.buttons.Clear ();
 			Application.loadedLevel = index;
@@ -231,6 +249,11 @@ namespace UnityEngine
 			foreach (var invoke in due) {
 				Call (invoke.component, invoke.method);
 			}
+			List<(IEnumerator routine, float at)> resumed = coroutines.FindAll (c => c.at <= time);
+			coroutines.RemoveAll (c => c.at <= time);
+			foreach (var coroutine in resumed) {
+				Resume (coroutine.routine);
+			}
 			GUI.click = click;
 			Input.keyDown = key;
 			GUI.textures.Clear ();
@@ -244,6 +267,16 @@ namespace UnityEngine
 				int index = Application.levelToLoad;
 				Application.levelToLoad = -1;
 				Load (index);
+			}
+		}
+
+		// Runs a coroutine to its next yield, then keeps it until the time that a WaitForSeconds asks
+		// for, or the next frame.
+		internal static void Resume (IEnumerator routine)
+		{
+			if (routine.MoveNext ()) {
+				WaitForSeconds wait = routine.Current as WaitForSeconds;
+				coroutines.Add ((routine, time + (wait != null ? wait.seconds : 0)));
 			}
 		}
 
