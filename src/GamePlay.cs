@@ -73,7 +73,7 @@ public class GamePlay : MonoBehaviour
 		moveSetting = -0.1f;
 		deathad = true;
 		completead = true;
-		levelFailed = false;
+		levelDone = false;
 		loadResources ();
 		// Statics survive scene loads, so health and pause state are reset here for each level.
 		playerHealth=1000;
@@ -102,7 +102,7 @@ public class GamePlay : MonoBehaviour
 	}
 
 
-	bool levelFailed;
+	bool levelDone;
 	float moveSetting;
 	public Texture pause3;
 	public Texture levelCleared;
@@ -113,10 +113,10 @@ public class GamePlay : MonoBehaviour
 			PlayerPrefs.SetInt ("LevelStatus", 4);
 			PlayerPrefs.Save ();
 			// OnGUI runs several times per frame, so Invoke is queued on every call while Level7
-			// is done. The first Wait sets levelFailed about 2 seconds later, and only then is the
+			// is done. The first Wait sets levelDone about 2 seconds later, and only then is the
 			// cleared panel drawn.
 			Invoke ("Wait", 2f);
-			if (levelFailed) {
+			if (levelDone) {
 				if (completead) {
 					completead = false;
 
@@ -163,7 +163,7 @@ public class GamePlay : MonoBehaviour
 		if (Application.loadedLevelName == "Level6" && PlayerPrefs.GetInt ("HeliDown") == 1 && PlayerPrefs.GetInt ("Enemies") == 1) {
 			moveSetting = -0.1f;
 			Invoke ("Wait", 2f);
-			if (levelFailed) {
+			if (levelDone) {
 				if (completead) {
 
 					Debug.Log ("Level Completed");
@@ -217,7 +217,7 @@ public class GamePlay : MonoBehaviour
 
 				moveSetting = -0.1f;
 				Invoke ("Wait", 2f);
-				if (levelFailed) {
+				if (levelDone) {
 
 
 					fpsController.enabled = false;
@@ -419,7 +419,7 @@ public class GamePlay : MonoBehaviour
 
 	void Wait ()
 	{
-		levelFailed = true;
+		levelDone = true;
 	}
 	void DrawPauseDialog ()
 	{
@@ -492,9 +492,9 @@ public class GamePlay : MonoBehaviour
 	void DrawGamePlayGUI ()
 	{
 		GUI.DrawTexture (new Rect (SW * 0.19f, SH * 0.1f, SW * 0.59f, SH * 0.6f), texLevel1);
-		// levelFailed is set by Wait when a level is done, so the pause button and Escape stop
+		// levelDone is set by Wait when a level is done, so the pause button and Escape stop
 		// working once the cleared panel is up.
-		if (!levelFailed) {
+		if (!levelDone) {
 			// Input.GetKeyDown can be true for several OnGUI calls in one frame. Setting the same
 			// values again does no harm.
 			if (GUI.Button (new Rect (SW * 0f, SH * 0.02f, SW * 0.1f, SH * 0.1f), texPause, guiSkin.customStyles [0]) || Input.GetKeyDown ("escape")) {
