@@ -319,26 +319,10 @@ public class GamePlay : MonoBehaviour
 			// 1000/1000 both give a full bar. With SH = 1080, btnHealthWidth is 358.56 and the
 			// full bar is 358.56 / 1.23 ≈ 291.5 px. At health 500 it is ≈ 145.8 px.
 			if (playerHealth == 1000) {
-				newBarWidth = 
-					(
-						(
-							currentHealth / 100
-						) 
-						* 
-						btnHealthWidth / 1.23f);
+				newBarWidth = currentHealth / 100 * btnHealthWidth / 1.23f;
 			} else {
-				
-				
-				
-				
 				currentHealth = playerHealth;
-				newBarWidth = 
-					(
-						(
-							currentHealth / 1000
-						) 
-						* 
-						btnHealthWidth / 1.23f);
+				newBarWidth = currentHealth / 1000 * btnHealthWidth / 1.23f;
 			}
 			
 		}
@@ -413,7 +397,7 @@ public class GamePlay : MonoBehaviour
 		if (isPause || playerHealth <= 0) {
 			return;
 		}
-		GUI.DrawTexture (new Rect (SH * 0.162f, SH * 0.065f + SH * 0.065f * 0.3f, (newBarWidth), btnHealthHeight - btnHealthHeight * 1.6f), clockFG);
+		GUI.DrawTexture (new Rect (SH * 0.162f, SH * 0.065f + SH * 0.065f * 0.3f, newBarWidth, btnHealthHeight - btnHealthHeight * 1.6f), clockFG);
 		GUI.DrawTexture (new Rect (btnHealthX, btnHealthY, btnHealthWidth, btnHealthHeight), clockBG);
 	}
 
@@ -431,7 +415,7 @@ public class GamePlay : MonoBehaviour
 		guiSkin.horizontalSlider.fixedWidth = btnHealthWidth;
 		guiSkin.horizontalSlider.fixedHeight = btnHealthHeight;
 		guiSkin.horizontalSliderThumb.fixedWidth = btnHealthWidth * 0.1f;
-		guiSkin.horizontalSliderThumb.fixedHeight = (btnHealthHeight);
+		guiSkin.horizontalSliderThumb.fixedHeight = btnHealthHeight;
 		moveSetting = Mathf.Lerp (moveSetting, 0f, 1.5f * Time.smoothDeltaTime);
 		GUI.DrawTexture (new Rect (Screen.width * moveSetting, Screen.height * 0.15f, Screen.width * 0.5f, Screen.height * 0.7f), pause3);
 		radar.enabled = false;
